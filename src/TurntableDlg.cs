@@ -259,8 +259,7 @@ public class TurntableDlg : BaseDlg
             case "ConfirmBtn":
                 showReward.SetActive(false);
                 freeBtn.GetComponent<Image>().raycastTarget = true;
-                // The prize was already added to the balance in ShowReward. CollectCoin adds it
-                // again, in count shares, as the coins arrive.
+                // The prize was already added to the balance in ShowReward; the coins only show it.
                 if (index == 0 || index ==1 || index ==3)
                 {
                     CollectCoin(coinObj, Vector3.zero, coinImg.gameObject, 10, temProfit, 1);
@@ -319,7 +318,7 @@ public class TurntableDlg : BaseDlg
         {
             cumulativeProbability += probabilities[i];
             //gift后如果再次触发同区间，则不能触发gift 
-            if (random < cumulativeProbability && lastIndex != 2 && lastIndex != 5 && i != lastIndex && i != 2 &&i !=5)
+            if (random < cumulativeProbability && lastIndex != 2 && lastIndex != 5 && i != lastIndex)
             {
                 index = i;
                 break;
@@ -460,8 +459,7 @@ public class TurntableDlg : BaseDlg
 
             case 4:
                 // Silver sectors 4, 6 and 7 use 30, 180 and 900 times the daily income attribute.
-                // In 4, the cast comes after the multiply; in 6 and 7, the value is truncated
-                // before it.
+                // The value is multiplied first, then truncated once.
                 temProfit = (long)(AppData.Instance.GetCoinDailyAttribute()[Constants.CoinDailyAttribute.AttributeDailyIncome].value * 30);
                 if (lastIndex == 2 && AppData.Instance.isTurntableDouble)
                 {
@@ -493,7 +491,7 @@ public class TurntableDlg : BaseDlg
                 break;
 
             case 6:
-                temProfit = (long)AppData.Instance.GetCoinDailyAttribute()[Constants.CoinDailyAttribute.AttributeDailyIncome].value * 180;
+                temProfit = (long)(AppData.Instance.GetCoinDailyAttribute()[Constants.CoinDailyAttribute.AttributeDailyIncome].value * 180);
                 if (lastIndex == 2 && AppData.Instance.isTurntableDouble)
                 {
                     temProfit *= 3;
@@ -510,7 +508,7 @@ public class TurntableDlg : BaseDlg
                 break;
 
             case 7:
-                temProfit = (long)AppData.Instance.GetCoinDailyAttribute()[Constants.CoinDailyAttribute.AttributeDailyIncome].value * 900;
+                temProfit = (long)(AppData.Instance.GetCoinDailyAttribute()[Constants.CoinDailyAttribute.AttributeDailyIncome].value * 900);
 
                 if (lastIndex == 2 && AppData.Instance.isTurntableDouble)
                 {
@@ -771,16 +769,6 @@ public class TurntableDlg : BaseDlg
                     });
                 }
                 Destroy(go);
-                if (typeCoin == 1)
-                {
-                    // Each coin adds an integer share of coin. For example, 1005 over 10 coins
-                    // adds 100 each, so 5 is lost to the remainder.
-                    AppData.Instance.coinCount += coin / count;
-                }
-                else
-                {
-                    AppData.Instance.sliderCoin += coin / count;
-                }
                 MonoSingleton<SoundManager>.Instance.Play(Enums.SoundId.SoundCoin, false, null, -1);                
                 OnRefresh();
             });
