@@ -16,7 +16,8 @@ public static class Scene
     // The length of one frame, in seconds.
     private const float Frame = 1f / 30f;
     // The fields whose objects the panels hold; the other fields' objects are the dialog's own.
-    private static readonly string[] RewardPanel = { "img", "coin", "boxTip", "boxTip2", "redBoxTip", "conBtn", "adFreeBtn" };
+    // boxTip, the multiplier tip, stays on the dialog: it is shown as the reward panel closes.
+    private static readonly string[] RewardPanel = { "img", "coin", "boxTip2", "redBoxTip", "conBtn", "adFreeBtn" };
     private static readonly string[] GratisPanel = { "adGratisBtn", "usend", "gratisTip" };
     private static readonly string[] Hidden = { "coinObj", "sliderCoinObj", "showGratis", "usend" };
     private static GameObject ui;
