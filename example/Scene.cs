@@ -19,7 +19,7 @@ public static class Scene
     // boxTip, the multiplier tip, stays on the dialog: it is shown as the reward panel closes.
     private static readonly string[] RewardPanel = { "img", "coin", "boxTip2", "redBoxTip", "conBtn", "adFreeBtn" };
     private static readonly string[] GratisPanel = { "adGratisBtn", "usend", "gratisTip" };
-    private static readonly string[] Hidden = { "coinObj", "sliderCoinObj", "showGratis", "usend" };
+    private static readonly string[] Hidden = { "coinObj", "sliderCoinObj", "boxTip", "showGratis", "usend" };
     private static GameObject ui;
     private static TurntableDlg dlg;
 
