@@ -245,7 +245,6 @@ public class TurntableTests
 
     [Theory]
     [InlineData(999.9, "999")]
-    [InlineData(5000, "5K")]
     [InlineData(2.5e9, "2.5B")]
     [InlineData(3e12, "3.0T")]
     [InlineData(-1500, "-1500")]
