@@ -436,7 +436,7 @@ namespace UnityEngine
         /// </summary>
         public static void Clear()
         {
-            foreach (GameObject go in objects.ToArray())
+            foreach (GameObject go in objects.Where(go => go.transform.parent == null).ToArray())
             {
                 Object.Destroy(go);
             }
