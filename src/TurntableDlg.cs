@@ -391,7 +391,7 @@ public class TurntableDlg : BaseDlg
             case 0:
                 // Sectors 0, 1 and 3 pay 60, 360 and 1800 times the income. These are read as
                 // seconds, so 1, 6 and 30 minutes.
-                temProfit = (int)AverageProfit() * 60;
+                temProfit = (long)AverageProfit() * 60;
                 // The multiplier applies only once, right after a gift spin and only if the ad was
                 // watched. Clearing the flag stops it applying to a later prize.
                 if (lastIndex == 2 && AppData.Instance.isTurntableDouble)
@@ -410,7 +410,7 @@ public class TurntableDlg : BaseDlg
                 break;
 
             case 1:
-                temProfit = (int)AverageProfit() * 360;
+                temProfit = (long)AverageProfit() * 360;
                 if (lastIndex == 2 && AppData.Instance.isTurntableDouble)
                 {
                     temProfit *= 3;
@@ -441,7 +441,7 @@ public class TurntableDlg : BaseDlg
                 break;
 
             case 3:
-                temProfit = (int)AverageProfit() * 1800;
+                temProfit = (long)AverageProfit() * 1800;
                 if (lastIndex == 2 && AppData.Instance.isTurntableDouble)
                 {
                     temProfit *= 3;
