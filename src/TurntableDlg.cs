@@ -278,15 +278,12 @@ public class TurntableDlg : BaseDlg
                 {
                     SDKTool.Instance.UMStatistics(15, "奖券不足页面展示次数");
                     showGratis.SetActive(true);
-                    // The first time tickets run out, the ad offer stays as laid out and
+                    // The first time tickets run out each day, the ad offer is shown and
                     // isAdGratis becomes true. On later times the same day, the offer is hidden
                     // and the used marker is shown instead.
-                    if (AppData.Instance.isAdGratis)
-                    {
-                        usend.SetActive(AppData.Instance.isAdGratis);
-                        adGratisBtn.SetActive(!AppData.Instance.isAdGratis);
-                        gratisTip.SetActive(!AppData.Instance.isAdGratis);
-                    }
+                    usend.SetActive(AppData.Instance.isAdGratis);
+                    adGratisBtn.SetActive(!AppData.Instance.isAdGratis);
+                    gratisTip.SetActive(!AppData.Instance.isAdGratis);
                     AppData.Instance.isAdGratis = true;
                 }
                 else
