@@ -135,13 +135,13 @@ public class TurntableTests
         Assert.True(Shown("showReward"));
         int sector = (int)(Scene.Find("turntable").transform.localRotation.eulerAngles.z / 45f);
         Assert.Equal(before + Pay[sector], Balance);
-        // With planes earning 40 million, 60 times the income no longer fits in an int.
+        // With planes earning ten million times more, 60 times the income no longer fits in an int.
         AppData rich = Player();
         rich.planeProfitRate = 1e7f;
         Open(rich);
         long coins = AppData.Instance.coinCount;
         sector = SpinUntil(s => s == 0 || s == 1 || s == 3);
-        Assert.Equal(coins + 40000000L * new[] { 60, 360, 0, 1800 }[sector], AppData.Instance.coinCount);
+        Assert.Equal(coins + Pay[sector] * 10000000L, AppData.Instance.coinCount);
     }
 
     [Fact]
