@@ -730,37 +730,36 @@ public class TurntableDlg : BaseDlg
     /// </summary>
     public void CollectCoin(GameObject obj, Vector3 startPos, GameObject endObj, int count, long coin, int typeCoin)
     {
-        // The coins start spread out in a ring, one per 2π/count radians, beginning at angle num2.
-        float num2 = 0f;
-        float num3 = 6.28318548f / (float)count;
+        // The coins start spread out in a ring, one per 2π/count radians, beginning at angle 0.
+        float angleStep = 6.28318548f / count;
         for (int i = 0; i < count; i++)
         {
             GameObject go = Instantiate<GameObject>(obj, obj.transform.parent);
             go.transform.localPosition = startPos + new Vector3(0f, 0f, -100f);
             go.SetActive(true);
-            float v = Random.Range(0.2f, 1f);
-            Sequence sequence = DOTween.Sequence();
+            float radius = Random.Range(0.2f, 1f);
+            Sequence scaleSequence = DOTween.Sequence();
             // The coin scales to 390 and then settles at 300. This assumes the prefab's unit scale
             // is tiny.
-            sequence.Append(go.transform.DOScale(390f, 0.5f));
-            sequence.Append(go.transform.DOScale(300f, 0.5f));
+            scaleSequence.Append(go.transform.DOScale(390f, 0.5f));
+            scaleSequence.Append(go.transform.DOScale(300f, 0.5f));
             // Endless spin around Y. The tween is never killed here, so it relies on DOTween's
             // safe mode to handle the destroyed object.
             go.transform.DORotate(new Vector3(0f, 180f, 0f), Random.Range(0.25f, 0.35f), RotateMode.Fast).SetLoops(-1);
-            Sequence sequence2 = DOTween.Sequence();
-            sequence2.Append(go.transform.DOMove(go.transform.position + new Vector3(v * Mathf.Sin((num2 + num3 * (float)i)), v * Mathf.Cos((num2 + num3 * (float)i)), 0f), 0.33f, false));
-            sequence2.Append(go.transform.DOMove(endObj.transform.position, Random.Range(0.55f, 1.05f), false).SetEase(Ease.InSine));
+            Sequence flightSequence = DOTween.Sequence();
+            flightSequence.Append(go.transform.DOMove(go.transform.position + new Vector3(radius * Mathf.Sin(angleStep * i), radius * Mathf.Cos(angleStep * i), 0f), 0.33f, false));
+            flightSequence.Append(go.transform.DOMove(endObj.transform.position, Random.Range(0.55f, 1.05f), false).SetEase(Ease.InSine));
             // Runs when each coin lands. isScaleCoin lets only one pulse of the balance icon play
             // at a time.
-            sequence2.AppendCallback(delegate ()
+            flightSequence.AppendCallback(delegate ()
             {
                 if (!isScaleCoin)
                 {
                     isScaleCoin = true;
-                    Sequence sequence3 = DOTween.Sequence();
-                    sequence3.Append(endObj.transform.DOScale(1.1f, 0.1f));
-                    sequence3.Append(endObj.transform.DOScale(1f, 0.1f));
-                    sequence3.AppendCallback(delegate ()
+                    Sequence pulseSequence = DOTween.Sequence();
+                    pulseSequence.Append(endObj.transform.DOScale(1.1f, 0.1f));
+                    pulseSequence.Append(endObj.transform.DOScale(1f, 0.1f));
+                    pulseSequence.AppendCallback(delegate ()
                     {
                         isScaleCoin = false;
                     });
