@@ -603,9 +603,9 @@ public class TurntableDlg : BaseDlg
             }
             dest += 'B';
         }
-        else if (num >= 999999995904 && num < 999999986991104)
+        else if (num >= 1e12f && num < 1e15f)
         {
-            double numt = num / 999999995904;
+            double numt = num / 1e12f;
             bool b = false;
             foreach (char c in numt.ToString())
             {
@@ -622,9 +622,9 @@ public class TurntableDlg : BaseDlg
             }
             dest += 'T';
         }
-        else if (num >= 999999986991104 && num < 999999984306749400)
+        else if (num >= 1e15f && num < 1e18f)
         {
-            double nump = num / 999999986991104;
+            double nump = num / 1e15f;
             bool b = false;
             foreach (char c in nump.ToString())
             {
@@ -641,9 +641,9 @@ public class TurntableDlg : BaseDlg
             }
             dest += 'P';
         }
-        else if (num >= 999999984306749400 && num < 1.0000000200408773e+21)
+        else if (num >= 1e18f && num < 1e21f)
         {
-            double nume = num / 999999984306749400;
+            double nume = num / 1e18f;
             bool b = false;
             foreach (char c in nume.ToString())
             {
@@ -660,9 +660,9 @@ public class TurntableDlg : BaseDlg
             }
             dest += 'E';
         }
-        else if (num >= 1.0000000200408773e+21 && num < 1.0000000138484279e+24)
+        else if (num >= 1e21f && num < 1e24f)
         {
-            double numz = num / 1.0000000200408773e+21;
+            double numz = num / 1e21f;
             bool b = false;
             foreach (char c in numz.ToString())
             {
@@ -679,9 +679,9 @@ public class TurntableDlg : BaseDlg
             }
             dest += 'Z';
         }
-        else if (num >= 1.0000000138484279e+24 && num < 9.999999884841548e+26)
+        else if (num >= 1e24f && num < 1e27f)
         {
-            double numy = num / 1.0000000138484279e+24;
+            double numy = num / 1e24f;
             bool b = false;
             foreach (char c in numy.ToString())
             {
@@ -698,9 +698,9 @@ public class TurntableDlg : BaseDlg
             }
             dest += 'Y';
         }
-        else if (num >= 9.999999884841548e+26 && num < 1.0000000150474662e+30)
+        else if (num >= 1e27f && num < 1e30f)
         {
-            double nums = num / 9.999999884841548e+26;
+            double nums = num / 1e27f;
             bool b = false;
             foreach (char c in nums.ToString())
             {
